@@ -537,10 +537,11 @@ namespace YoToPng {
                 ThreadPool.QueueUserWorkItem(new WaitCallback(Attribute), data);
                 // Waits at most 100 ms per item, which spaces out the queued work items.
                 mr.WaitOne(100);
-                // WaitAll accepts at most 64 handles, so a fresh list starts every 64 items and
-                // only the current list is waited on. With 130 files, the lists fill to 64, 64 and
-                // then 2, and the final wait covers those 2.
+                // WaitAll accepts at most 64 handles, so a full list is waited on before a fresh
+                // one starts. With 130 files, the lists fill to 64, 64 and then 2, and the final
+                // wait covers those 2.
                 if (mrs.Count == 64) {//达到64个就新建一个集合
+                    WaitHandle.WaitAll(mrs.ToArray());
                     mrs = new List<ManualResetEvent>(64);
                 }
             }

@@ -20,8 +20,7 @@ namespace YoToPng
         public static List<string> listc = new List<string>();
         public static List<string> listd = new List<string>();
         /// <summary>
-        /// Reads every stats row, then updates the counters of row id 1 using values from the first
-        /// row read; rows are ordered by id descending, so index 0 is the highest id.
+        /// Reads every stats row, then updates the counters of row id 1 from that row's own values.
         /// </summary>
         internal static bool 注册()
         {
@@ -42,20 +41,20 @@ namespace YoToPng
             }
             if (list.Contains("1"))
             {
+                int one = list.IndexOf("1");
 
                 if (key1.GetValue("users") == null)
                 { 
                     key1.SetValue("users", true);//设置键值值  
                     // The "users" registry marker makes the total-user count go up once per
                     // Windows user account; later runs skip it.
-                    MySql_xr("UPDATE `stats_db`.`YoToPng` SET users=@value WHERE id='" + 1 + "'", Convert.ToString(Convert.ToInt32(lista[0]) + 1));
+                    MySql_xr("UPDATE `stats_db`.`YoToPng` SET users=@value WHERE id='" + 1 + "'", Convert.ToString(Convert.ToInt32(lista[one]) + 1));
                 }
 
-                // Compares against the stored time as text, so it only matches when the database
-                // returns the date in the same short-date format as this machine plus " 00:00:00".
-                if (DateTime.Now.ToShortDateString() + " 00:00:00" == listd[0])
+                // Compares against the stored time as text, in the short-date format written below.
+                if (DateTime.Now.ToShortDateString() == listd[one])
                 {
-                    MySql_xr("UPDATE `stats_db`.`YoToPng` SET day_users=@value WHERE id='" + 1 + "'", Convert.ToString(Convert.ToInt32(listb[0]) + 1));
+                    MySql_xr("UPDATE `stats_db`.`YoToPng` SET day_users=@value WHERE id='" + 1 + "'", Convert.ToString(Convert.ToInt32(listb[one]) + 1));
                 } 
                 else
                 {
