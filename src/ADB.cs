@@ -72,7 +72,7 @@ namespace YoToPng
         public static void jt()
         {
             Process p = new Process();
-            p.StartInfo.WorkingDirectory = Path.GetTempPath() + "RendaLia\\Tool\\adb_mn";
+            p.StartInfo.WorkingDirectory = temp_path + "\\Tool\\adb_mn";
             p.StartInfo.FileName = "c.bat";
             //不让开窗，即运行时是后台
             p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
