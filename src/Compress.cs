@@ -72,9 +72,9 @@ namespace YoToPng
         public List<FileInf> ParallelFor(string path)
         {
             List<FileInf> fileList = new List<FileInf>();
-            // Extension match is case-sensitive: ".PNG" or ".jpeg" run no encoder and fall through
-            // to the "Least" result.
-            if (System.IO.Path.GetExtension(path) == ".png")
+            // Extension match ignores case; ".jpeg" runs no encoder and falls through to the
+            // "Least" result.
+            if (System.IO.Path.GetExtension(path).ToLower() == ".png")
             {
                 System.Diagnostics.Process ProcessThumbnail = new System.Diagnostics.Process();
                 ProcessThumbnail.StartInfo.FileName = temp_path + "\\YoToPng\\Tool\\pngquant-mod.exe";
@@ -90,7 +90,7 @@ namespace YoToPng
                 ProcessThumbnail.WaitForExit();
                 ProcessThumbnail.Dispose();
             }
-            else if (System.IO.Path.GetExtension(path) == ".jpg")
+            else if (System.IO.Path.GetExtension(path).ToLower() == ".jpg")
             {
                 System.Diagnostics.Process ProcessThumbnail = new System.Diagnostics.Process();
                 // Unlike the PNG path there is no backslash before YoToPng, relying on GetTempPath

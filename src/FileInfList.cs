@@ -25,10 +25,9 @@ namespace YoToPng
             {
                 if (File.Exists(_path[i]))
                 {
-                    // The && binds tighter than |, so the duplicate check only guards the ".png"
-                    // case; a repeated .jpg path is added again.
-                    if (Path.GetExtension(_path[i]) == ".jpg"
-                        | Path.GetExtension(_path[i]) == ".png" && file_path.Contains(_path[i]) ==false)
+                    // The extension test ignores case, and the duplicate check guards both kinds.
+                    if ((Path.GetExtension(_path[i]).ToLower() == ".jpg"
+                        | Path.GetExtension(_path[i]).ToLower() == ".png") && file_path.Contains(_path[i]) ==false)
                     {
                         file_path.Add(_path[i]);
                     }
@@ -41,8 +40,7 @@ namespace YoToPng
             Attribute();
         }
         /// <summary>
-        /// Walks subfolders recursively; the same operator precedence applies to the extension test
-        /// here.
+        /// Walks subfolders recursively, with the same extension test.
         /// </summary>
         void Director(string path)
         {
@@ -56,7 +54,7 @@ namespace YoToPng
                 }
                 else
                 {
-                    if (fsi.Extension == ".jpg" | fsi.Extension == ".png" && file_path.Contains(fsi.FullName) == false)
+                    if ((fsi.Extension.ToLower() == ".jpg" | fsi.Extension.ToLower() == ".png") && file_path.Contains(fsi.FullName) == false)
                     {
                         file_path.Add(fsi.FullName);
                     }

@@ -597,9 +597,8 @@ namespace YoToPng {
         public void loadong() {
             for (int i = 0; i < _path.Length; i++) {
                 if (File.Exists(_path[i])) {
-                    // The extension comparison is case-sensitive: ".JPG" or ".jpeg" files are not
-                    // picked up.
-                    if ((Path.GetExtension(_path[i]) == ".jpg" | Path.GetExtension(_path[i]) == ".png")) {
+                    // The extension comparison ignores case: ".JPG" is picked up, ".jpeg" is not.
+                    if ((Path.GetExtension(_path[i]).ToLower() == ".jpg" | Path.GetExtension(_path[i]).ToLower() == ".png")) {
                         // A path that is already listed stops the scan of the remaining dropped
                         // items.
                         if (!file_path.Contains(_path[i])) {
@@ -632,7 +631,7 @@ namespace YoToPng {
                     Director(file.FullName);
                     //递归调用自身方法
                 }
-                else if ((file.Extension == ".jpg" | file.Extension == ".png")) {
+                else if ((file.Extension.ToLower() == ".jpg" | file.Extension.ToLower() == ".png")) {
                     if (!file_path.Contains(file.FullName)) {
                         file_path.Add(file.FullName);
                     }
