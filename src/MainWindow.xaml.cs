@@ -269,9 +269,9 @@ namespace YoToPng {
                     if (File.Exists(FileList[listBox1.SelectedIndex].path_New)) {
                         File.Delete(FileList[listBox1.SelectedIndex].path_New);
                     }
-                    // file_path and FileList are indexed by the same position, so both must lose
-                    // the entry at the same index.
-                    file_path.RemoveAt(listBox1.SelectedIndex);
+                    // FileList is in completion order, not in file_path's order, so file_path
+                    // loses the entry's own path.
+                    file_path.Remove(FileList[listBox1.SelectedIndex].path_Old);
                     FileList.RemoveAt(listBox1.SelectedIndex);
                     if (FileList.Count <= 0) {
                         empty.IsEnabled = false;
@@ -342,7 +342,7 @@ namespace YoToPng {
                     if (File.Exists(FileList[listBox1.SelectedIndex].path_New)) {
                         File.Delete(FileList[listBox1.SelectedIndex].path_New);
                     }
-                    file_path.RemoveAt(listBox1.SelectedIndex);
+                    file_path.Remove(FileList[listBox1.SelectedIndex].path_Old);
                     FileList.RemoveAt(listBox1.SelectedIndex);
                     if (FileList.Count <= 0) {
                         empty.IsEnabled = false;
