@@ -599,14 +599,14 @@ namespace YoToPng {
                 if (File.Exists(_path[i])) {
                     // The extension comparison ignores case: ".JPG" is picked up, ".jpeg" is not.
                     if ((Path.GetExtension(_path[i]).ToLower() == ".jpg" | Path.GetExtension(_path[i]).ToLower() == ".png")) {
-                        // A path that is already listed stops the scan of the remaining dropped
-                        // items.
+                        // A path that is already listed is skipped; the scan goes on with the
+                        // remaining dropped items.
                         if (!file_path.Contains(_path[i])) {
                             file_path.Add(_path[i]);
                         }
                         else {
                             loading_image.Dispatcher.BeginInvoke(new ThreadStart(delegate { loading_image.Visibility = Visibility.Collapsed; }));
-                            return;
+                            continue;
                         }
                     }
                 }
@@ -636,10 +636,9 @@ namespace YoToPng {
                         file_path.Add(file.FullName);
                     }
                     else {
-                        // This return ends only the current folder level. Parent folders keep
-                        // scanning.
+                        // Only this file is skipped; the rest of the folder is still scanned.
                         loading_image.Dispatcher.BeginInvoke(new ThreadStart(delegate { loading_image.Visibility = Visibility.Collapsed; }));
-                        return;
+                        continue;
                     }
                 }
             }
