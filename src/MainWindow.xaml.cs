@@ -101,9 +101,8 @@ namespace YoToPng {
                             key1.SetValue("webp_path", webp_path);
                         }
 
-                        // The YoToPng temp tree is recreated empty on every start. Temp copies are
-                        // named by list index (0.png, 1.jpg, ...), so files left by an earlier run
-                        // would clash with the new names.
+                        // The YoToPng temp tree is recreated empty on every start, which clears the
+                        // temp copies an earlier run left.
                         if (!Directory.Exists(temp_path + "\\YoToPng")) {
                             Directory.CreateDirectory(temp_path + "\\YoToPng\\temp");
                             Directory.CreateDirectory(temp_path + "\\YoToPng\\compress");
@@ -311,8 +310,7 @@ namespace YoToPng {
                 webp_b.Opacity = 30;
                 file_path.Clear();
             }
-            // Once the list is empty, the cache folders are reset so that index-based names start
-            // fresh with the next drop.
+            // Once the list is empty, the cache folders are reset.
             if (FileList.Count == 0) {
                 for (int i = 0; i < FileList.Count; i++) {
                     File.Copy(FileList[i].path_temp, FileList[i].path_Old, true);
@@ -683,16 +681,17 @@ namespace YoToPng {
 
             ObservableCollection<FileInf> temp_FileList = new ObservableCollection<FileInf>();
 
-            // The copy is named by index plus extension, for example "5.png". File.Copy without
-            // overwrite throws if that name already exists.
-            File.Copy(file_path[praData], temp_path + "\\YoToPng\\temp\\" + praData + Path.GetExtension(file_path[praData]));
+            // The copy gets a fresh unique name plus the extension, so it never meets the copy of
+            // another entry, listed or removed; its compressed output takes the same name.
+            string temp_name = Guid.NewGuid().ToString("N") + Path.GetExtension(file_path[praData]);
+            File.Copy(file_path[praData], temp_path + "\\YoToPng\\temp\\" + temp_name);
 
             BitmapImage img = new BitmapImage();
             img.BeginInit();
             // OnLoad together with a fully read MemoryStream leaves no handle open on the temp
             // file. Freeze lets the pool thread hand the bitmap to the UI thread.
             img.CacheOption = BitmapCacheOption.OnLoad;
-            using (Stream ms = new MemoryStream(File.ReadAllBytes(temp_path + "\\YoToPng\\temp\\" + praData + Path.GetExtension(file_path[praData]))))
+            using (Stream ms = new MemoryStream(File.ReadAllBytes(temp_path + "\\YoToPng\\temp\\" + temp_name)))
             {
                 img.StreamSource = ms;
                 img.EndInit();
@@ -700,14 +699,14 @@ namespace YoToPng {
             }
 
             Compress compress = new Compress();
-            List<FileInf> temp = compress.ParallelFor(temp_path + "\\YoToPng\\temp\\" + praData + Path.GetExtension(file_path[praData]));
+            List<FileInf> temp = compress.ParallelFor(temp_path + "\\YoToPng\\temp\\" + temp_name);
             temp_FileList.Add(new FileInf() {
                 id = praData,
                 image = img,
                 size_Old = file_size(file_path[praData]),
                 name = new FileInfo(file_path[praData]).Name,
                 path_Old = file_path[praData],
-                path_temp = temp_path + "\\YoToPng\\temp\\" + praData + Path.GetExtension(file_path[praData]),
+                path_temp = temp_path + "\\YoToPng\\temp\\" + temp_name,
                 path_New = temp[0].path_New,
                 size_percentage = temp[0].size_percentage,
                 size_New = temp[0].size_New,
