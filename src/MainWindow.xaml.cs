@@ -37,6 +37,7 @@ namespace YoToPng {
             return System.Reflection.Assembly.Load(bytes);
         }
         public int num;//进度条的值
+        public int batch_start;//本批第一个路径的序号
         public class Param {
             public ManualResetEvent mrEvent;
             public int praData;
@@ -490,11 +491,12 @@ namespace YoToPng {
         private void ListBox_ItemsPanel_Drop(object sender, DragEventArgs e) {
             // The progress counter restarts for each drop.
             num = 0;
-            // file_path accumulates across drops, so the check below also counts paths from
-            // earlier batches.
+            // file_path accumulates across drops, so this drop's paths are those from first on.
+            int first = file_path.Count;
             _path = (string[])e.Data.GetData(DataFormats.FileDrop);
             loadong();
-            if (file_path.Count > 0) {
+            if (file_path.Count > first) {
+                batch_start = first;
                 empty.IsEnabled = false;
                 recover.IsEnabled = false;
                 webp_b.IsEnabled = false;
@@ -526,9 +528,9 @@ namespace YoToPng {
             progress.Dispatcher.BeginInvoke(new ThreadStart(delegate { progress.Visibility = Visibility.Visible; }));
             progress.Dispatcher.BeginInvoke(new ThreadStart(delegate { progress.Value = 0; }));
             List<ManualResetEvent> mrs = new List<ManualResetEvent>();
-            // Only paths added since the last batch are processed. This relies on FileList.Count
-            // equalling the number of entries already finished.
-            for (int i = FileList.Count; i < file_path.Count; i++) {
+            // Only the paths of the drop that started this thread are processed; a later drop's
+            // paths are left to that drop's own thread.
+            for (int i = batch_start, end = file_path.Count; i < end; i++) {
                 ManualResetEvent mr = new ManualResetEvent(false);
                 mrs.Add(mr);
                 Param data = new Param { mrEvent = mr, praData = i };
@@ -723,8 +725,8 @@ namespace YoToPng {
             // The event is set before the UI updates are queued, so begin() may already be past
             // its wait when they run.
             param.mrEvent.Set();
-            // Percent of all known paths. For example, 3 of 12 done gives 25.
-            progress.Dispatcher.BeginInvoke(new ThreadStart(delegate { num++; progress.Value = num * 100 / file_path.Count; }));//进度条
+            // Percent of this batch's paths. For example, 3 of 12 done gives 25.
+            progress.Dispatcher.BeginInvoke(new ThreadStart(delegate { num++; progress.Value = num * 100 / (file_path.Count - batch_start); }));//进度条
             mainThreadSynContext.Post(new SendOrPostCallback(OnConnected), temp_FileList);
         }
 
