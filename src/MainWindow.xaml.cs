@@ -577,17 +577,17 @@ namespace YoToPng {
                     File.Copy(temp_FileList[0].path_New, temp_FileList[0].path_Old, true);
                 }
             }
-            // The summary appears when this item has the last index and every path has its entry.
-            // For example, id 9 with 10 paths and 10 entries reports 10 images.
-            if (temp_FileList[0].id + 1 == file_path.Count & temp_FileList[0].id + 1 == FileList.Count) {
+            // The summary appears when every path has its entry, whichever item finishes last.
+            // For example, 10 paths and 10 entries report 10 images.
+            if (FileList.Count == file_path.Count) {
                 if (!Chinese.IsChineseSimple()) {
                     Dispatcher.BeginInvoke(new ThreadStart(delegate {
-                        YoToPng.MessageBox.MyMessageBox.ShowDialog("Compress " + (temp_FileList[0].id + 1) + " images", "Lost Weight", 0, this);
+                        YoToPng.MessageBox.MyMessageBox.ShowDialog("Compress " + FileList.Count + " images", "Lost Weight", 0, this);
                     }));
                 }
                 else {
                     Dispatcher.BeginInvoke(new ThreadStart(delegate {
-                        YoToPng.MessageBox.MyMessageBox.ShowDialog("共压缩" + (temp_FileList[0].id + 1) + "张图片", "减肥完成", 0, this);
+                        YoToPng.MessageBox.MyMessageBox.ShowDialog("共压缩" + FileList.Count + "张图片", "减肥完成", 0, this);
                     }));
                 }
             }
