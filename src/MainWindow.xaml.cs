@@ -34,7 +34,8 @@ namespace YoToPng {
             System.Resources.ResourceManager rm = new System.Resources.ResourceManager(this.GetType().Namespace + ".Properties.Resources", System.Reflection.Assembly.GetExecutingAssembly());
             byte[] bytes = (byte[])rm.GetObject(dllName);
 
-            return System.Reflection.Assembly.Load(bytes);
+            // A name with no embedded entry gets null, so the runtime reports its own load failure.
+            return bytes == null ? null : System.Reflection.Assembly.Load(bytes);
         }
         public int num;//进度条的值
         public int batch_start;//本批第一个路径的序号
