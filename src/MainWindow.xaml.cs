@@ -543,12 +543,14 @@ namespace YoToPng {
                 // wait covers those 2.
                 if (mrs.Count == 64) {//达到64个就新建一个集合
                     WaitHandle.WaitAll(mrs.ToArray());
+                    mrs.ForEach(m => m.Dispose());
                     mrs = new List<ManualResetEvent>(64);
                 }
             }
             WaitHandle[] handles = mrs.ToArray();
             if (handles.Length > 0) {
                 WaitHandle.WaitAll(handles);
+                mrs.ForEach(m => m.Dispose());
             }
             // A short pause before the buttons are re-enabled and the progress bar is hidden.
             Thread.Sleep(500);
