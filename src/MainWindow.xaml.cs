@@ -126,9 +126,9 @@ namespace YoToPng {
                         empty.IsEnabled = false;
                         recover.IsEnabled = false;
                         webp_b.IsEnabled = false;
-                        empty.Opacity = 30;
-                        recover.Opacity = 30;
-                        webp_b.Opacity = 30;
+                        empty.Opacity = 0.3;
+                        recover.Opacity = 0.3;
+                        webp_b.Opacity = 0.3;
 
                         if (!Chinese.IsChineseSimple()) {
                             mingzi.Content = "Pomelo Figure";
@@ -278,9 +278,9 @@ namespace YoToPng {
                         empty.IsEnabled = false;
                         recover.IsEnabled = false;
                         webp_b.IsEnabled = false;
-                        empty.Opacity = 30;
-                        recover.Opacity = 30;
-                        webp_b.Opacity = 30;
+                        empty.Opacity = 0.3;
+                        recover.Opacity = 0.3;
+                        webp_b.Opacity = 0.3;
                     }
                     else {
                         empty.IsEnabled = true;
@@ -307,9 +307,9 @@ namespace YoToPng {
                 empty.IsEnabled = false;
                 recover.IsEnabled = false;
                 webp_b.IsEnabled = false;
-                empty.Opacity = 30;
-                recover.Opacity = 30;
-                webp_b.Opacity = 30;
+                empty.Opacity = 0.3;
+                recover.Opacity = 0.3;
+                webp_b.Opacity = 0.3;
                 file_path.Clear();
             }
             // Once the list is empty, the cache folders are reset.
@@ -325,9 +325,9 @@ namespace YoToPng {
                 empty.IsEnabled = false;
                 recover.IsEnabled = false;
                 webp_b.IsEnabled = false;
-                empty.Opacity = 30;
-                recover.Opacity = 30;
-                webp_b.Opacity = 30;
+                empty.Opacity = 0.3;
+                recover.Opacity = 0.3;
+                webp_b.Opacity = 0.3;
                 file_path.Clear();
             }
             GC.Collect();
@@ -348,9 +348,9 @@ namespace YoToPng {
                         empty.IsEnabled = false;
                         recover.IsEnabled = false;
                         webp_b.IsEnabled = false;
-                        empty.Opacity = 30;
-                        recover.Opacity = 30;
-                        webp_b.Opacity = 30;
+                        empty.Opacity = 0.3;
+                        recover.Opacity = 0.3;
+                        webp_b.Opacity = 0.3;
                     }
                     else {
                         empty.IsEnabled = true;
@@ -372,9 +372,9 @@ namespace YoToPng {
                 empty.IsEnabled = false;
                 recover.IsEnabled = false;
                 webp_b.IsEnabled = false;
-                empty.Opacity = 30;
-                recover.Opacity = 30;
-                webp_b.Opacity = 30;
+                empty.Opacity = 0.3;
+                recover.Opacity = 0.3;
+                webp_b.Opacity = 0.3;
                 file_path.Clear();
             }
             if (FileList.Count == 0) {
@@ -386,9 +386,9 @@ namespace YoToPng {
                 empty.IsEnabled = false;
                 recover.IsEnabled = false;
                 webp_b.IsEnabled = false;
-                empty.Opacity = 30;
-                recover.Opacity = 30;
-                webp_b.Opacity = 30;
+                empty.Opacity = 0.3;
+                recover.Opacity = 0.3;
+                webp_b.Opacity = 0.3;
                 file_path.Clear();
             }
             GC.Collect();
@@ -501,9 +501,9 @@ namespace YoToPng {
                 empty.IsEnabled = false;
                 recover.IsEnabled = false;
                 webp_b.IsEnabled = false;
-                empty.Opacity = 30;
-                recover.Opacity = 30;
-                webp_b.Opacity = 30;
+                empty.Opacity = 0.3;
+                recover.Opacity = 0.3;
+                webp_b.Opacity = 0.3;
                 progress.Visibility = Visibility.Visible;
                 image.Visibility = Visibility.Collapsed;
                 loading_image.Visibility = Visibility.Visible;
