@@ -223,10 +223,8 @@ namespace YoToPng
                             string code = GenerateCheckCode(8);
                             System.Diagnostics.Process ProcessThumbnail = new System.Diagnostics.Process();
                             ProcessThumbnail.StartInfo.FileName = temp_path + "\\YoToPng\\Tool\\cwebp.exe";
-                            // Folder is taken by removing the file name from the full path, which
-                            // also removes any earlier occurrence of that text in the folder
-                            // names.
-                            ProcessThumbnail.StartInfo.Arguments = " \"" + path + "\"" + " -o " + "\"" + Path.GetFullPath(path).Replace(Path.GetFileName(path),"") + "\\" + code + ".webp" + "\"";
+                            // The folder is the source file's own folder.
+                            ProcessThumbnail.StartInfo.Arguments = " \"" + path + "\"" + " -o " + "\"" + Path.GetDirectoryName(Path.GetFullPath(path)) + "\\" + code + ".webp" + "\"";
                             //hiddenWindow
                             ProcessThumbnail.StartInfo.CreateNoWindow = false;
                             ProcessThumbnail.StartInfo.UseShellExecute = true;
@@ -235,12 +233,12 @@ namespace YoToPng
                             ProcessThumbnail.WaitForExit();
                             ProcessThumbnail.Dispose();
 
-                            if (File.Exists(Path.GetFullPath(path).Replace(Path.GetFileName(path), "") + "\\" + Path.GetFileNameWithoutExtension(path) + ".webp") == true)
+                            if (File.Exists(Path.GetDirectoryName(Path.GetFullPath(path)) + "\\" + Path.GetFileNameWithoutExtension(path) + ".webp") == true)
                             {
-                                File.Delete(Path.GetFullPath(path).Replace(Path.GetFileName(path), "") + "\\" + Path.GetFileNameWithoutExtension(path) + ".webp");
+                                File.Delete(Path.GetDirectoryName(Path.GetFullPath(path)) + "\\" + Path.GetFileNameWithoutExtension(path) + ".webp");
                             }
 
-                            File.Move(Path.GetFullPath(path).Replace(Path.GetFileName(path), "") + "\\" + code + ".webp", Path.GetFullPath(path).Replace(Path.GetFileName(path), "") +"\\"+ Path.GetFileNameWithoutExtension(path) + ".webp");
+                            File.Move(Path.GetDirectoryName(Path.GetFullPath(path)) + "\\" + code + ".webp", Path.GetDirectoryName(Path.GetFullPath(path)) +"\\"+ Path.GetFileNameWithoutExtension(path) + ".webp");
                         }
                     }
                     else
@@ -271,7 +269,7 @@ namespace YoToPng
                             string code = GenerateCheckCode(8);
                             System.Diagnostics.Process ProcessThumbnail = new System.Diagnostics.Process();
                             ProcessThumbnail.StartInfo.FileName = temp_path + "\\YoToPng\\Tool\\cwebp.exe";
-                            ProcessThumbnail.StartInfo.Arguments = " \"" + path + "\"" + " -o " + "\"" + Path.GetFullPath(path).Replace(Path.GetFileName(path),"") + "\\" + code + ".webp" + "\"";
+                            ProcessThumbnail.StartInfo.Arguments = " \"" + path + "\"" + " -o " + "\"" + Path.GetDirectoryName(Path.GetFullPath(path)) + "\\" + code + ".webp" + "\"";
                             //hiddenWindow
                             ProcessThumbnail.StartInfo.CreateNoWindow = false;
                             ProcessThumbnail.StartInfo.UseShellExecute = true;
@@ -280,12 +278,12 @@ namespace YoToPng
                             ProcessThumbnail.WaitForExit();
                             ProcessThumbnail.Dispose();
 
-                            if (File.Exists(Path.GetFullPath(path).Replace(Path.GetFileName(path), "") + "\\" + Path.GetFileNameWithoutExtension(path) + ".webp") == true)
+                            if (File.Exists(Path.GetDirectoryName(Path.GetFullPath(path)) + "\\" + Path.GetFileNameWithoutExtension(path) + ".webp") == true)
                             {
-                                File.Delete(Path.GetFullPath(path).Replace(Path.GetFileName(path), "") + "\\" + Path.GetFileNameWithoutExtension(path) + ".webp");
+                                File.Delete(Path.GetDirectoryName(Path.GetFullPath(path)) + "\\" + Path.GetFileNameWithoutExtension(path) + ".webp");
                             }
 
-                            File.Move(Path.GetFullPath(path).Replace(Path.GetFileName(path), "") + "\\" + code + ".webp", Path.GetFullPath(path).Replace(Path.GetFileName(path), "") + "\\" + Path.GetFileNameWithoutExtension(path) + ".webp");
+                            File.Move(Path.GetDirectoryName(Path.GetFullPath(path)) + "\\" + code + ".webp", Path.GetDirectoryName(Path.GetFullPath(path)) + "\\" + Path.GetFileNameWithoutExtension(path) + ".webp");
                         }
                     }
                 }
