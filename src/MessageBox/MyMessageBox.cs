@@ -58,8 +58,7 @@ namespace YoToPng.MessageBox
                     // calling window and centred over it.
                     return mbOk.ShowDialog();
                 default:
-                    bool opentrueorfalse = false;
-                    return opentrueorfalse;
+                    return false;
             }
         }
         /// <summary>
@@ -79,8 +78,7 @@ namespace YoToPng.MessageBox
                     mbOk.Owner = a;
                     return mbOk.ShowDialog();
                 default:
-                    bool opentrueorfalse = false;
-                    return opentrueorfalse;
+                    return false;
             }
         }
 
