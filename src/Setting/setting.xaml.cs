@@ -174,7 +174,7 @@ namespace YoToPng.Setting
             // The values are read back from the key just written, so the controls show what the
             // registry now holds; setting the sliders also fires their ValueChanged handlers,
             // which write the same values again.
-            jpg_zl.Value =(double)Convert.ToDouble(key1.GetValue("jpg_speed"));
+            jpg_zl.Value = Convert.ToDouble(key1.GetValue("jpg_speed"));
             png_zl.Value = 12 - Convert.ToDouble(key1.GetValue("png_speed"));
             webpsc.IsChecked = Convert.ToBoolean(key1.GetValue("webp_bool"));
             if (Chinese.IsChineseSimple() == false)
