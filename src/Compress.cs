@@ -149,7 +149,7 @@ namespace YoToPng
                     fileList[0].size_New = ">>" + size;
 
                     // Green marks a smaller result; the red below marks no saving or no output.
-                    fileList[0].file_Color = System.Windows.Media.Color.FromArgb(Convert.ToByte(255.0), Convert.ToByte(68.0), Convert.ToByte(250.0), Convert.ToByte(158.0));
+                    fileList[0].file_Color = System.Windows.Media.Color.FromArgb(255, 68, 250, 158);
 
                 }
                 else
@@ -162,7 +162,7 @@ namespace YoToPng
                     {
                         fileList[0].size_percentage = "Least";
                     }
-                    fileList[0].file_Color = System.Windows.Media.Color.FromArgb(Convert.ToByte(255.0), Convert.ToByte(250.0), Convert.ToByte(76.0), Convert.ToByte(68.0));
+                    fileList[0].file_Color = System.Windows.Media.Color.FromArgb(255, 250, 76, 68);
                 }
             }
             else
@@ -175,7 +175,7 @@ namespace YoToPng
                 {
                     fileList[0].size_percentage = "Least";
                 }
-                fileList[0].file_Color = System.Windows.Media.Color.FromArgb(Convert.ToByte(255.0), Convert.ToByte(250.0), Convert.ToByte(76.0), Convert.ToByte(68.0));
+                fileList[0].file_Color = System.Windows.Media.Color.FromArgb(255, 250, 76, 68);
             }
 
             return fileList;
