@@ -310,18 +310,18 @@ namespace YoToPng
             this.rep++;
             // Seed mixes the low 32 bits of the value with the value shifted right by the new rep
             // count.
-            System.Random random = new System.Random(((int)(((ulong)num2) & 0xffffffffL)) | ((int)(num2 >> this.rep)));
+            System.Random random = new System.Random((int)(num2 & 0xffffffffL) | (int)(num2 >> this.rep));
             for (int i = 0; i < codeCount; i++)
             {
                 char ch;
                 int num = random.Next();
                 if ((num % 2) == 0)
                 {
-                    ch = (char)(0x30 + ((ushort)(num % 10)));
+                    ch = (char)('0' + num % 10);
                 }
                 else
                 {
-                    ch = (char)(0x41 + ((ushort)(num % 0x1a)));
+                    ch = (char)('A' + num % 26);
                 }
                 str = str + ch.ToString();
             }
