@@ -125,7 +125,7 @@ namespace YoToPng
                     fileList[0].size_percentage = "↓ " + Convert.ToString(percentage) + "%";
 
                     string size = "0.0 B";
-                    // 2 MB is anything over 1024 KB; e.g. 1572864 bytes shows "1.5 MB", 3072 bytes
+                    // MB is for anything over 1024 KB; e.g. 1572864 bytes shows "1.5 MB", 3072 bytes
                     // "3 KB".
                     if (_fileInfo.Length / 1024f > 1024f)
                     {
