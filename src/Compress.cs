@@ -69,7 +69,7 @@ namespace YoToPng
         /// Compresses one file into temp\YoToPng\compress under the same name and returns a
         /// one-item list describing the result.
         /// </summary>
-        public List<FileInf> ParallelFor(string path)
+        public List<FileInf> CompressFile(string path)
         {
             List<FileInf> fileList = new List<FileInf>();
             // Extension match ignores case; ".jpeg" runs no encoder and falls through to the

@@ -704,7 +704,7 @@ namespace YoToPng {
             }
 
             Compress compress = new Compress();
-            List<FileInf> temp = compress.ParallelFor(temp_path + "\\YoToPng\\temp\\" + temp_name);
+            List<FileInf> temp = compress.CompressFile(temp_path + "\\YoToPng\\temp\\" + temp_name);
             temp_FileList.Add(new FileInf() {
                 id = praData,
                 image = img,
