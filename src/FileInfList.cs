@@ -75,7 +75,7 @@ namespace YoToPng
             }
             // Posts the list through the main window's synchronization context so the UI update
             // runs on its thread.
-            main.mainThreadSynContext.Post(main.OnConnected, FileList);
+            main.mainThreadSynContext.Post(main.OnFileCompressed, FileList);
         }
     private  string file_size(string img_path)
         {

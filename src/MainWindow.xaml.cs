@@ -563,7 +563,7 @@ namespace YoToPng {
             Dispatcher.BeginInvoke(new ThreadStart(delegate { webp_b.Opacity = 100; }));
         }
 
-        public void OnConnected(object state) {
+        public void OnFileCompressed(object state) {
             ObservableCollection<FileInf> temp_FileList = (ObservableCollection<FileInf>)state;
             // The entry is copied field by field. id is not among the copied fields.
             FileList.Add(new FileInf() { image = temp_FileList[0].image, size_Old = temp_FileList[0].size_Old, name = temp_FileList[0].name, path_Old = temp_FileList[0].path_Old, path_temp = temp_FileList[0].path_temp, path_New = temp_FileList[0].path_New, size_percentage = temp_FileList[0].size_percentage, size_New = temp_FileList[0].size_New, file_Color = temp_FileList[0].file_Color });
@@ -730,7 +730,7 @@ namespace YoToPng {
             param.mrEvent.Set();
             // Percent of this batch's paths. For example, 3 of 12 done gives 25.
             progress.Dispatcher.BeginInvoke(new ThreadStart(delegate { num++; progress.Value = num * 100 / (file_path.Count - batch_start); }));//进度条
-            mainThreadSynContext.Post(new SendOrPostCallback(OnConnected), temp_FileList);
+            mainThreadSynContext.Post(new SendOrPostCallback(OnFileCompressed), temp_FileList);
         }
 
         private string file_size(string img_path) {
