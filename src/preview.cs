@@ -37,11 +37,11 @@ namespace YoToPng
         /// <summary>
         /// 根据图片路径生成PNG图像
         /// </summary>
-        /// <param name="base64string"></param>
+        /// <param name="imagefile"></param>
         /// <returns></returns>
-        public static System.Windows.Media.Imaging.BitmapImage GetImageFromBase64(string base64string)
+        public static System.Windows.Media.Imaging.BitmapImage GetImageFromFile(string imagefile)
         {
-            Bitmap bmp = new Bitmap(base64string);
+            Bitmap bmp = new Bitmap(imagefile);
             MemoryStream ms = new MemoryStream();
             bmp.Save(ms, ImageFormat.Png);
             bmp.Dispose();
